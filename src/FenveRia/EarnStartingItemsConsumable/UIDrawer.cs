@@ -13,12 +13,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using R2API.Utils;
 using MiniRpcLib;
-using MiniRpcLib.Func;
 using MiniRpcLib.Action;
-using MiniRpcLib.Pact;
 using RoR2.UI.MainMenu;
 using TMPro;
-using TMPro.EditorUtilities;
 using UnityEngine.Events;
 
 namespace FenveRia.EarnStartingItemsConsumable
@@ -404,18 +401,18 @@ namespace FenveRia.EarnStartingItemsConsumable
 				{
 					texts[id][1].text = (0).ToString();
 				}
-				// The on/off label follows Data.data.modEnabled: white "Enabled" or gray
-				// "Disabled".
-				if (Data.data.modEnabled)
-				{
-					enabledText.faceColor = fullColor;
-					enabledText.text = "Enabled";
-				}
-				else
-				{
-					enabledText.faceColor = darkColor;
-					enabledText.text = "Disabled";
-				}
+			}
+			// The on/off label follows Data.data.modEnabled: white "Enabled" or gray
+			// "Disabled", also when the shop holds no entry.
+			if (Data.data.modEnabled)
+			{
+				enabledText.faceColor = fullColor;
+				enabledText.text = "Enabled";
+			}
+			else
+			{
+				enabledText.faceColor = darkColor;
+				enabledText.text = "Disabled";
 			}
 		}
 	}

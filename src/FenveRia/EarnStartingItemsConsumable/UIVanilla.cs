@@ -11,7 +11,6 @@ using UnityEngine.UI;
 using R2API.Utils;
 using RoR2.UI;
 using RoR2.UI.MainMenu;
-using TMPro.EditorUtilities;
 using UnityEngine.Events;
 
 namespace FenveRia.EarnStartingItemsConsumable
