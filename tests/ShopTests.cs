@@ -112,6 +112,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void WithoutTheGamesBackButtonTheShopStillOpensAndBuys()
+		{
+			Write("Player/ProfileCredits.txt", "100");
+			Start();
+			UIVanilla.uiVanilla.backButtonPrefab = null;
+			Program.Act("shop", "buy", "0");
+			Assert.Contains("CREDITS: 60 ¢", Labels());
+			Assert.Equal("0,1", Read("Player/ItemsPurchased.txt"));
+		}
+
+		[Fact]
 		public void BackReturnsToTheTitleMenu()
 		{
 			Start("shop", "back");

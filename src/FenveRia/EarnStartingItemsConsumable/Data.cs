@@ -2,6 +2,7 @@ using BepInEx;
 using RoR2;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -252,7 +253,7 @@ namespace FenveRia.EarnStartingItemsConsumable {
                         bool convertedSuccessfully = true;
                         foreach (string numberGathered in stringSplit) {
                             float convertedNumber = 0f;
-                            convertedSuccessfully = float.TryParse(numberGathered, out convertedNumber);
+                            convertedSuccessfully = float.TryParse(numberGathered, NumberStyles.Float, CultureInfo.InvariantCulture, out convertedNumber);
                             numbersGathered.Add(Mathf.Max(0f, convertedNumber));
                             if (!convertedSuccessfully) {
                                 break;
@@ -270,7 +271,7 @@ namespace FenveRia.EarnStartingItemsConsumable {
                 }
             } else {
                 StreamWriter streamWriter = new StreamWriter(filePath, false);
-                streamWriter.Write(winMultiplier.ToString() + "," + lossMutliplier.ToString() + "," + obliterateMultiplier.ToString() + "," + easyMultiplier.ToString() + "," + normalMultiplier.ToString() + "," + hardMultiplier.ToString());
+                streamWriter.Write(winMultiplier.ToString(CultureInfo.InvariantCulture) + "," + lossMutliplier.ToString(CultureInfo.InvariantCulture) + "," + obliterateMultiplier.ToString(CultureInfo.InvariantCulture) + "," + easyMultiplier.ToString(CultureInfo.InvariantCulture) + "," + normalMultiplier.ToString(CultureInfo.InvariantCulture) + "," + hardMultiplier.ToString(CultureInfo.InvariantCulture));
                 streamWriter.Close();
             }
         }

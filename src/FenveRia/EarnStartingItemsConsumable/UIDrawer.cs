@@ -402,6 +402,12 @@ namespace FenveRia.EarnStartingItemsConsumable
 					texts[id][1].text = (0).ToString();
 				}
 			}
+			// Without the game's back button DrawEnabledButton draws no on/off button, so there is
+			// no label to set.
+			if (enabledText == null)
+			{
+				return;
+			}
 			// The on/off label follows Data.data.modEnabled: white "Enabled" or gray
 			// "Disabled", also when the shop holds no entry.
 			if (Data.data.modEnabled)
