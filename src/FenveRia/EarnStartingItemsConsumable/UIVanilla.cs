@@ -20,7 +20,7 @@ namespace FenveRia.EarnStartingItemsConsumable
 		public static UIVanilla uiVanilla;
 		public GameObject backButtonPrefab;
 
-		private GameObject logbookButtonPrefab;
+		private GameObject singleplayerButtonPrefab;
 		/// <summary>
 		/// Sibling index of "Button, Unlockable". It stays 0 if that button is not found, which
 		/// puts the new button first in the panel.
@@ -33,7 +33,7 @@ namespace FenveRia.EarnStartingItemsConsumable
 		public void GetObjectsFromScene()
 		{
 			uiVanilla = this;
-			menuController = (MainMenuController)FindObjectOfType(typeof(MainMenuController)) as MainMenuController;
+			menuController = (MainMenuController)FindObjectOfType(typeof(MainMenuController));
 			Canvas[] canvases = FindObjectsOfType<Canvas>();
 			// Matching is by exact name at fixed depths, and if several objects match, the last
 			// one found wins.
@@ -76,7 +76,7 @@ namespace FenveRia.EarnStartingItemsConsumable
 							{
 								if (canvas.transform.GetChild(i).GetChild(a).name == "Button, Singleplayer")
 								{
-									logbookButtonPrefab = canvas.transform.GetChild(i).GetChild(a).gameObject;
+									singleplayerButtonPrefab = canvas.transform.GetChild(i).GetChild(a).gameObject;
 								}
 								else if (canvas.transform.GetChild(i).GetChild(a).name == "Button, Unlockable")
 								{
@@ -92,8 +92,8 @@ namespace FenveRia.EarnStartingItemsConsumable
 
 		public void CreateMenuButton()
 		{
-			if (logbookButtonPrefab != null) {
-				GameObject menuButtonGameObject = Instantiate(logbookButtonPrefab, logbookButtonPrefab.transform.parent);
+			if (singleplayerButtonPrefab != null) {
+				GameObject menuButtonGameObject = Instantiate(singleplayerButtonPrefab, singleplayerButtonPrefab.transform.parent);
 				menuButtonGameObject.name = "Button, Item Shop";
 				// The copy is added as the panel's last child. Moving it to logbookIndex places it
 				// directly above the unlockables button, which shifts down one slot.
