@@ -84,12 +84,12 @@ namespace FenveRia.EarnStartingItemsConsumable
 		/// </summary>
 		public void CreateCanvas()
 		{
-			GameObject Canvas = new GameObject();
-			Canvas.name = "Canvas";
-			Canvas canvas = Canvas.AddComponent<Canvas>();
+			GameObject canvasGameObject = new GameObject();
+			canvasGameObject.name = "Canvas";
+			Canvas canvas = canvasGameObject.AddComponent<Canvas>();
 			canvas.renderMode = RenderMode.ScreenSpaceOverlay;
 			canvas.sortingOrder = -1;
-			CanvasScaler canvasScaler = Canvas.AddComponent<CanvasScaler>();
+			CanvasScaler canvasScaler = canvasGameObject.AddComponent<CanvasScaler>();
 			// With matchWidthOrHeight at 1 the canvas scales by height only. Rect height stays
 			// 1080 units and rect width follows the aspect ratio, for example 1920 on a 16:9
 			// screen and 2520 on 21:9. The layout code divides rect.width for horizontal
@@ -97,11 +97,11 @@ namespace FenveRia.EarnStartingItemsConsumable
 			canvasScaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
 			canvasScaler.matchWidthOrHeight = 1.0f;
 			canvasScaler.referenceResolution = new Vector2(1920.0f, 1080.0f);
-			Canvas.AddComponent<GraphicRaycaster>();
-			rootTransform = Canvas.GetComponent<RectTransform>();
+			canvasGameObject.AddComponent<GraphicRaycaster>();
+			rootTransform = canvasGameObject.GetComponent<RectTransform>();
 			ResetRootPivot();
-			Canvas.AddComponent<MPEventSystemProvider>();
-			startingItems = Canvas.AddComponent<BaseMainMenuScreen>();
+			canvasGameObject.AddComponent<MPEventSystemProvider>();
+			startingItems = canvasGameObject.AddComponent<BaseMainMenuScreen>();
 			startingItems.desiredCameraTransform = new GameObject().transform;
 			startingItems.desiredCameraTransform.position = new Vector3(20.0f, 40.0f, 0.0f);
 			startingItems.desiredCameraTransform.eulerAngles = new Vector3(90.0f, 20.0f, 0.0f);
@@ -111,23 +111,23 @@ namespace FenveRia.EarnStartingItemsConsumable
 			startingItems.onExit = new UnityEvent();
 
 			// Background
-			GameObject Background = new GameObject();
-			Background.name = "Background";
-			Background.transform.parent = Canvas.transform;
-			RectTransform BackgroundRectTransform = Background.AddComponent<RectTransform>();
-			BackgroundRectTransform.anchorMin = new Vector2(0.0f, 0.0f);
-			BackgroundRectTransform.anchorMax = new Vector2(1.0f, 1.0f);
-			BackgroundRectTransform.offsetMin = new Vector2(0.0f, 0.0f);
-			BackgroundRectTransform.offsetMax = new Vector2(0.0f, 0.0f);
-			UnityEngine.UI.Image BackgroundImage = Background.AddComponent<UnityEngine.UI.Image>();
+			GameObject backgroundGameObject = new GameObject();
+			backgroundGameObject.name = "Background";
+			backgroundGameObject.transform.parent = canvasGameObject.transform;
+			RectTransform backgroundRectTransform = backgroundGameObject.AddComponent<RectTransform>();
+			backgroundRectTransform.anchorMin = new Vector2(0.0f, 0.0f);
+			backgroundRectTransform.anchorMax = new Vector2(1.0f, 1.0f);
+			backgroundRectTransform.offsetMin = new Vector2(0.0f, 0.0f);
+			backgroundRectTransform.offsetMax = new Vector2(0.0f, 0.0f);
+			UnityEngine.UI.Image backgroundImage = backgroundGameObject.AddComponent<UnityEngine.UI.Image>();
 			// The image is fully transparent, yet as a raycast target stretched over the whole
 			// canvas it still takes pointer hits anywhere on the screen.
-			BackgroundImage.color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
-			BackgroundImage.type = UnityEngine.UI.Image.Type.Simple;
-			BackgroundImage.raycastTarget = true;
+			backgroundImage.color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
+			backgroundImage.type = UnityEngine.UI.Image.Type.Simple;
+			backgroundImage.raycastTarget = true;
 			
 			// Kept hidden until the screen is opened.
-			Canvas.SetActive(false);
+			canvasGameObject.SetActive(false);
 		}
 		private void DrawBackButton()
 		{
@@ -164,15 +164,15 @@ namespace FenveRia.EarnStartingItemsConsumable
 			{
 				GameObject enabledButton = Instantiate(UIVanilla.uiVanilla.backButtonPrefab, rootTransform.transform);
 				DestroyImmediate(enabledButton.GetComponent<EventFunctions>());
-				RectTransform backButtonRectTransform = enabledButton.GetComponent<RectTransform>();
-				backButtonRectTransform.anchorMin = new Vector2(0.0f, 0.0f);
-				backButtonRectTransform.anchorMax = new Vector2(1.0f, 1.0f);
-				backButtonRectTransform.pivot = new Vector2(0.0f, 1.0f);
+				RectTransform enabledButtonRectTransform = enabledButton.GetComponent<RectTransform>();
+				enabledButtonRectTransform.anchorMin = new Vector2(0.0f, 0.0f);
+				enabledButtonRectTransform.anchorMax = new Vector2(1.0f, 1.0f);
+				enabledButtonRectTransform.pivot = new Vector2(0.0f, 1.0f);
 				// Placed one back-button width (193.5) plus spacingHorizontal to the right of the
 				// back button.
-				backButtonRectTransform.localPosition = new Vector3(UIConfig.offsetHorizontal + 193.5f + UIConfig.spacingHorizontal, -UIConfig.offsetVertical - ((UIConfig.itemButtonHeight + (UIConfig.itemPaddingOuter * 2)) * (UIConfig.storeRows)) - (UIConfig.scrollPadding * 2) - (UIConfig.panelPadding * 2) - (UIConfig.spacingVertical), 0.0f);
-				backButtonRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 193.5f);
-				backButtonRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 42.0f);
+				enabledButtonRectTransform.localPosition = new Vector3(UIConfig.offsetHorizontal + 193.5f + UIConfig.spacingHorizontal, -UIConfig.offsetVertical - ((UIConfig.itemButtonHeight + (UIConfig.itemPaddingOuter * 2)) * (UIConfig.storeRows)) - (UIConfig.scrollPadding * 2) - (UIConfig.panelPadding * 2) - (UIConfig.spacingVertical), 0.0f);
+				enabledButtonRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 193.5f);
+				enabledButtonRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 42.0f);
 				CustomButtonTransition customButtonTransition = enabledButton.GetComponent<CustomButtonTransition>();
 				customButtonTransition.onClick = new Button.ButtonClickedEvent();
 				customButtonTransition.onClick.AddListener(() => { Data.data.ToggleEnabled(); });
@@ -399,7 +399,7 @@ namespace FenveRia.EarnStartingItemsConsumable
 				}
 				else
 				{
-					texts[id][1].text = (0).ToString();
+					texts[id][1].text = "0";
 				}
 			}
 			// Without the game's back button DrawEnabledButton draws no on/off button, so there is
