@@ -31,7 +31,7 @@ namespace FenveRia.EarnStartingItemsConsumable {
         private int eliteEquipmentPrice = 550;
 
         private float winMultiplier = 2.5f;
-        private float lossMutliplier = 1.5f;
+        private float lossMultiplier = 1.5f;
         private float obliterateMultiplier = 2f;
         private float easyMultiplier = 2f;
         private float normalMultiplier = 4f;
@@ -261,7 +261,7 @@ namespace FenveRia.EarnStartingItemsConsumable {
                         }
                         if (convertedSuccessfully) {
                             winMultiplier = numbersGathered[0];
-                            lossMutliplier = numbersGathered[1];
+                            lossMultiplier = numbersGathered[1];
                             obliterateMultiplier = numbersGathered[2];
                             easyMultiplier = numbersGathered[3];
                             normalMultiplier = numbersGathered[4];
@@ -271,7 +271,7 @@ namespace FenveRia.EarnStartingItemsConsumable {
                 }
             } else {
                 StreamWriter streamWriter = new StreamWriter(filePath, false);
-                streamWriter.Write(winMultiplier.ToString(CultureInfo.InvariantCulture) + "," + lossMutliplier.ToString(CultureInfo.InvariantCulture) + "," + obliterateMultiplier.ToString(CultureInfo.InvariantCulture) + "," + easyMultiplier.ToString(CultureInfo.InvariantCulture) + "," + normalMultiplier.ToString(CultureInfo.InvariantCulture) + "," + hardMultiplier.ToString(CultureInfo.InvariantCulture));
+                streamWriter.Write(winMultiplier.ToString(CultureInfo.InvariantCulture) + "," + lossMultiplier.ToString(CultureInfo.InvariantCulture) + "," + obliterateMultiplier.ToString(CultureInfo.InvariantCulture) + "," + easyMultiplier.ToString(CultureInfo.InvariantCulture) + "," + normalMultiplier.ToString(CultureInfo.InvariantCulture) + "," + hardMultiplier.ToString(CultureInfo.InvariantCulture));
                 streamWriter.Close();
             }
         }
@@ -483,7 +483,7 @@ namespace FenveRia.EarnStartingItemsConsumable {
             if (runReport.gameResultType == GameResultType.Won) {
                 multiplier *= winMultiplier;
             } else if (runReport.gameResultType == GameResultType.Lost) {
-                multiplier *= lossMutliplier;
+                multiplier *= lossMultiplier;
             } else if (runReport.gameResultType == GameResultType.Unknown) {
                 multiplier *= obliterateMultiplier;
             }
@@ -497,7 +497,7 @@ namespace FenveRia.EarnStartingItemsConsumable {
             }
 
             GetUserPoints();
-            userPoints += Mathf.FloorToInt((run.stageClearCount * multiplier));
+            userPoints += Mathf.FloorToInt(run.stageClearCount * multiplier);
             SaveUserPoints();
         }
 
